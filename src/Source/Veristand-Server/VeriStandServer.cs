@@ -37,13 +37,13 @@ namespace NationalInstruments.VeriStand.VeriStandServer
 
         public void StartSeparateServerProcess()
         {
-            string executablePath = "\"" + (Process.GetCurrentProcess().MainModule.FileName) + "\"";
+            string executablePath = "\"" + Process.GetCurrentProcess().MainModule.FileName + "\"";
             string arguments = "/C start /MIN \"\" " + executablePath + " " + Program.RunServerAsyncArgument;
             Process.Start("cmd.exe", arguments);
 
             //The second process is not visible but sets a hidden main window.
             //Until this window is present, a folder dialog may hang and cause timeouts when clicking browse.
-            System.Threading.SpinWait.SpinUntil(() => IsRunning, MillisecondsTimeout);
+            SpinWait.SpinUntil(() => IsRunning, MillisecondsTimeout);
         }
 
         public void RunAsServer()
