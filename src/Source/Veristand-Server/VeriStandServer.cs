@@ -53,9 +53,9 @@ namespace NationalInstruments.VeriStand.VeriStandServer
 
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            using (EventWaitHandle ewh = GetStopSignal())
+            using (EventWaitHandle stopSignal = GetStopSignal())
             {
-                Application.Run(new VeriStandServerApplicationContext(ewh, CreateMutex));
+                Application.Run(new VeriStandServerApplicationContext(stopSignal, CreateMutex));
             }
         }
 
